@@ -26,8 +26,8 @@ public class Ask4RateScript : MonoBehaviour {
         }
         // Both the upper and lower case placeholder are replaced with the app name, and the text
         // is upper-cased.
-        AskText.text = AskText.text.Replace("%1S", TextManager.translate["app_name"]).ToUpper();
         AskText.text = AskText.text.Replace("%1s", TextManager.translate["app_name"]).ToUpper();
+        AskText.text = AskText.text.Replace("%1S", TextManager.translate["app_name"]).ToUpper();
     }
 
     public void YesClicked()

@@ -1,8 +1,6 @@
 using Girls.Cards;
-using MainMenu;
 using System.Collections;
 using System.Collections.Generic;
-using Dorsavik.TextUtility;
 using UnityEngine;
 using Utility;
 
@@ -166,6 +164,7 @@ public class Freecell : AbstractRule
                     {
                         list[l].RemoveFromDeck();
                         deckAs.AddCard(list[l], false);
+                        break;
                     }
                     else if (list[l].cardColor == deckAs.GetLastCard().cardColor)
                     {

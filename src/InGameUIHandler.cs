@@ -444,9 +444,8 @@ public class InGameUIHandler : MonoBehaviour
      */
     public void CreateColorUI(GameObject prefab, Vector2 amin, Vector2 amax)
     {
-        // Clears the list without destroying its objects, so any earlier hint objects are no
-        // longer removed by DestroyColorUI.
-        hintColorUIs.Clear();
+        // Removes the earlier hint objects before the overlay is placed.
+        DestroyColorUI();
         GameObject go = Instantiate(prefab);
         RectTransform rect = go.GetComponent<RectTransform>();
         rect.SetParent(transform);
