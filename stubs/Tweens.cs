@@ -21,7 +21,6 @@ public abstract class Tween<T> : MonoBehaviour
         speed = time > 0 ? 1f / time : float.MaxValue;
         startAt = Time.time + delay;
         playing = true;
-        Update();
     }
 
     void Update()
