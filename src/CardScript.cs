@@ -95,6 +95,11 @@ public class CardScript : MonoBehaviour, IPointerClickHandler, IBeginDragHandler
         AbstractDeck target = eventData.pointerEnter == null ? null : eventData.pointerEnter.GetComponent<AbstractDeck>();
         bool moved = target != null && target != dragSource && ms.rule.IsValideMove(this, target);
         AbstractDeck to = moved ? target : dragSource;
+        // A king laid in an empty column earns 5 points.
+        if (moved && cardValue == 12 && target.cards.Count == 0)
+        {
+            InGameUIHandler.Instance.score += 5;
+        }
         foreach (CardScript card in dragDeck.cards)
         {
             to.AddCard(card, true);

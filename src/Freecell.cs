@@ -270,7 +270,13 @@ public class Freecell : AbstractRule
                     }
                     return a.index.CompareTo(b.index);
                 });
-                card.draggedFromAs = false;
+                // Pulling a card back down from a foundation costs 15 points. The card is also
+                // flagged so auto-play will not send it straight back up.
+                card.draggedFromAs = card.deck.GetType().Equals(typeof(DeckAs));
+                if (card.draggedFromAs)
+                {
+                    InGameUIHandler.Instance.score -= 15;
+                }
                 AbstractDeck abstractDeck2 = card.deck;
                 card.RemoveFromDeck();
                 InGameUIHandler.Instance.score += 10;
@@ -502,7 +508,6 @@ public class Freecell : AbstractRule
         while (this.MoveAutoAs(deck.GetLastCard()))
         {
             yield return new WaitForSeconds(0.15f);
-            InGameUIHandler.Instance.score += 10;
         }
         this.movingAuto = false;
         this.as_routine = null;
@@ -520,7 +525,6 @@ public class Freecell : AbstractRule
             while (this.MoveAutoAs(deck.GetLastCard()))
             {
                 yield return new WaitForSeconds(0.15f);
-                InGameUIHandler.Instance.score += 10;
             }
         }
         this.movingAuto = false;
@@ -593,12 +597,6 @@ public class Freecell : AbstractRule
         if (receiver.cards.Count == 0)
         {
             int num = this.FreeDecks() - 1;
-            // Checking a king against an empty column adds 5 points as a side effect, even if it
-            // is only a check from the hint search.
-            if (card.cardValue == 12)
-            {
-                InGameUIHandler.Instance.score += 5;
-            }
             if (card.deck.GetType().Equals(typeof(DeckGame)) && !this.gameDecks.Contains((DeckGame)card.deck) && card.deck.cards.Count > num)
             {
                 InGameUIHandler.Instance.DisplayText(TextManager.translate["res_cant_move"].Replace("%1s", num.ToString()));

@@ -58,6 +58,15 @@ public class DealTests : Play
         Do("tap c4 7");
         Assert.Equal("TH 9C", Host.Cards(Host.Deck("c4")).Substring(18));
         Assert.Equal("You can only move 1 cards at once", Text("txt_hint"));
+        Put("AD", "a2");
+        Put("AC", "a3");
+        Put("AS", "a4");
+        Put("2C", "c5");
+        int score = InGameUIHandler.Instance.score;
+        Do("tap a2");
+        // A tapped card comes down from its foundation for 15 and auto-play leaves it down.
+        Assert.Equal("AD", Top("c5"));
+        Assert.Equal(score - 5, InGameUIHandler.Instance.score);
     }
 
     [Fact]
@@ -84,6 +93,7 @@ public class DealTests : Play
     public void AutoPlaySendsUpOnlyCardsAtMostOneAboveTheLowestFoundation()
     {
         Deal(1);
+        int score = InGameUIHandler.Instance.score;
         Put("AC", "a1");
         Put("AD", "a2");
         Put("AH", "a3");
@@ -93,6 +103,7 @@ public class DealTests : Play
         SceneManager.Run(1f);
         Assert.Equal("2C", Top("a1"));
         Assert.Equal("3D", Top("c1"));
+        Assert.Equal(score + 20, InGameUIHandler.Instance.score);
     }
 
     [Fact]
@@ -108,7 +119,10 @@ public class DealTests : Play
         foreach (string card in new[] { "5D", "AD", "JS", "4H", "8H", "6C", "7H", "QC", "AS", "AC", "2C", "3D" })
             Put(card, "f1");
         Put("KS", "c6");
+        int score = InGameUIHandler.Instance.score;
         Assert.DoesNotContain(Object.FindObjectOfType<AbstractRule>().GetHints(), h => h.startDeck.name == "c6");
+        // Checking a king against the empty column c5 scores nothing.
+        Assert.Equal(score, InGameUIHandler.Instance.score);
     }
 
     [Fact]
