@@ -96,7 +96,7 @@ public class CardScript : MonoBehaviour, IPointerClickHandler, IBeginDragHandler
         bool moved = target != null && target != dragSource && ms.rule.IsValideMove(this, target);
         AbstractDeck to = moved ? target : dragSource;
         // A king laid in an empty column earns 5 points.
-        if (moved && cardValue == 12 && target.cards.Count == 0)
+        if (moved && cardValue == 12 && target is DeckGame && target.cards.Count == 0)
         {
             InGameUIHandler.Instance.score += 5;
         }
