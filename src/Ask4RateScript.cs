@@ -62,7 +62,7 @@ public class Ask4RateScript : MonoBehaviour {
         SoundEventManager.I.Play(AudioCollection.I.sfx_menu_clic, 0f);
         // The prompt stays enabled only if it was enabled and the "never" toggle is off; once
         // turned off it is never turned back on here.
-        Globals.Instance.showAsk4Rate.val = ( !never.isOn && Globals.Instance.showAsk4Rate.val ) ? true : false;
+        Globals.Instance.showAsk4Rate.val = !never.isOn && Globals.Instance.showAsk4Rate.val;
         Destroy(this.gameObject);
     }
 

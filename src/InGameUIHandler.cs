@@ -322,13 +322,13 @@ public class InGameUIHandler : MonoBehaviour
     /// Works in hundredths of a second; for example 125.37 s gives c = 12537, minutes 2, seconds 5,
     /// hundredths 37, shown as "02:05" or "02:05.37".
     /// </summary>
-    string FormatSeconds(float elapsed, bool withMilisec)
+    string FormatSeconds(float elapsed, bool withHundredths)
     {
         int c = (int)(elapsed * 100.0f);
         int minutes = c / 6000;
         int seconds = (c % 6000) / 100;
         int hundredths = (c % 100);
-        if (withMilisec)
+        if (withHundredths)
             return System.String.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, hundredths);
         else
             return System.String.Format("{0:00}:{1:00}", minutes, seconds);
@@ -493,10 +493,10 @@ public class InGameUIHandler : MonoBehaviour
         // The animated bonus only runs after 30 s.
         if(_timer > 30f)
         {
-            scoreText.GetComponent<TextIncrementAnim>().StartAnim(Mathf.CeilToInt(time / (float) _timer));
+            scoreText.GetComponent<TextIncrementAnim>().StartAnim(Mathf.CeilToInt(time / _timer));
         }
 
-        int s = (score + Mathf.CeilToInt(time / (float)_timer));
+        int s = (score + Mathf.CeilToInt(time / _timer));
         // A stored value of 0 counts as "no record yet", so the first win always sets it.
         if (Globals.Instance.globalBestScore.val < s || Globals.Instance.globalBestScore.val == 0)
         {
