@@ -34,7 +34,7 @@ public class Freecell : AbstractRule
     public override void ParametricAssignation(Globals.eDifficulty dif)
     {
         List<CardScript> list = new List<CardScript>();
-        List<int> list2 = new List<int>
+        List<int> unsolvableDeals = new List<int>
         {
             11982,
             146692,
@@ -46,31 +46,31 @@ public class Freecell : AbstractRule
             781948
         };
 
-        int num = 1;
+        int seed = 1;
         if (Globals.Instance.isDailyChallenge)
         {
             // Daily challenges seed from the selected day, kept below 1,000,000, so every player
             // gets the same deal that day. Example: 20240115 % 1000000 = 240115.
-            num = Globals.Instance.selectedDay % 1000000;
+            seed = Globals.Instance.selectedDay % 1000000;
         }
         else
         {
             // Random deals pick a seed from 1 to 1,000,000 and redraw while it is one of the
-            // listed numbers.
+            // unsolvable deals.
             do
             {
-                num = Random.Range(1, 1000001);
-            } while (list2.Contains(num));
+                seed = Random.Range(1, 1000001);
+            } while (unsolvableDeals.Contains(seed));
         }
 
         // The deal depends only on this seed and on the card order built below, so changing either
         // changes every numbered deal.
-        RNG rNG = new RNG(num);
+        RNG rng = new RNG(seed);
         foreach (CardScript cardScript in base.stockDecks[0].cards)
         {
             list.Add(cardScript);
         }
-        int num2 = 0;
+        int cardIndex = 0;
         // Builds the deck value by value, cycling through the four suits for each value, so card
         // index = value * 4 + suit. Example: index 9 is value 2 of Diamond.
         for (int i = 0; i < 13; i++)
@@ -79,24 +79,24 @@ public class Freecell : AbstractRule
             {
                 if (j == 0)
                 {
-                    list[num2].cardColor = CardScript.eColor.Club;
+                    list[cardIndex].cardColor = CardScript.eColor.Club;
                 }
                 if (j == 1)
                 {
-                    list[num2].cardColor = CardScript.eColor.Diamond;
+                    list[cardIndex].cardColor = CardScript.eColor.Diamond;
                 }
                 if (j == 2)
                 {
-                    list[num2].cardColor = CardScript.eColor.Heart;
+                    list[cardIndex].cardColor = CardScript.eColor.Heart;
                 }
                 if (j == 3)
                 {
-                    list[num2].cardColor = CardScript.eColor.Spade;
+                    list[cardIndex].cardColor = CardScript.eColor.Spade;
                 }
-                list[num2].cardValue = i;
-                list[num2].name = list[num2].cardValue + " of " + list[num2].cardColor;
-                list[num2].index = num2;
-                num2++;
+                list[cardIndex].cardValue = i;
+                list[cardIndex].name = list[cardIndex].cardValue + " of " + list[cardIndex].cardColor;
+                list[cardIndex].index = cardIndex;
+                cardIndex++;
             }
         }
         // At every level but Hard the aces (value 0) are left out of the shuffle, and Easy also
@@ -125,14 +125,14 @@ public class Freecell : AbstractRule
             // Fisher-Yates step: index is drawn from 0..k, so a given seed always yields the same
             // deal. Cards are dealt column by column in draw order, (count - k) % 8, so with 52
             // cards the first four columns get 7 and the rest get 6.
-            int index = (int)(rNG.Next() % (k + 1));
+            int index = (int)(rng.Next() % (k + 1));
             this.stockDecks[0].RemoveCard(list[index]);
             this.gameDecks[(count - k) % 8].AddCard(list[index], false);
             // The swap moves the drawn card to slot k, outside the range still being drawn from,
             // so each card is dealt exactly once.
-            CardScript cardScript3 = list[k];
+            CardScript swapped = list[k];
             list[k] = list[index];
-            list[index] = cardScript3;
+            list[index] = swapped;
         }
         // Moves the held-back cards from the stock deck onto the foundations. They are sorted by
         // value first so each ace is placed before the cards that build on it.
@@ -219,14 +219,14 @@ public class Freecell : AbstractRule
                 if (base.IsValideMove(card, deckAs))
                 {
                     card.draggedFromAs = false;
-                    AbstractDeck abstractDeck = card.deck;
+                    AbstractDeck source = card.deck;
                     card.RemoveFromDeck();
                     InGameUIHandler.Instance.score += 10;
                     // Starts auto-play to the foundations from the source pile, unless it is
                     // already running. This way a card uncovered by the move can go up on its own.
                     if (!this.movingAuto && this.as_routine == null)
                     {
-                        this.as_routine = this.AsRoutine(abstractDeck);
+                        this.as_routine = this.AsRoutine(source);
                         base.StartCoroutine(this.as_routine);
                     }
                     deckAs.AddCard(card, true);
@@ -258,13 +258,13 @@ public class Freecell : AbstractRule
                     {
                         return -1;
                     }
-                    bool flag = a.GetLastCard().cardColor == card.cardColor;
-                    bool flag2 = b.GetLastCard().cardColor == card.cardColor;
-                    if (flag && !flag2)
+                    bool aSameSuit = a.GetLastCard().cardColor == card.cardColor;
+                    bool bSameSuit = b.GetLastCard().cardColor == card.cardColor;
+                    if (aSameSuit && !bSameSuit)
                     {
                         return -1;
                     }
-                    if (flag2 && !flag)
+                    if (bSameSuit && !aSameSuit)
                     {
                         return 1;
                     }
@@ -277,12 +277,12 @@ public class Freecell : AbstractRule
                 {
                     InGameUIHandler.Instance.score -= 15;
                 }
-                AbstractDeck abstractDeck2 = card.deck;
+                AbstractDeck source = card.deck;
                 card.RemoveFromDeck();
                 InGameUIHandler.Instance.score += 10;
                 if (!this.movingAuto && this.as_routine == null)
                 {
-                    this.as_routine = this.AsRoutine(abstractDeck2);
+                    this.as_routine = this.AsRoutine(source);
                     base.StartCoroutine(this.as_routine);
                 }
                 list[0].AddCard(card, true);
@@ -304,12 +304,12 @@ public class Freecell : AbstractRule
                 if (base.IsValideMove(card, deckStocking))
                 {
                     card.draggedFromAs = false;
-                    AbstractDeck abstractDeck3 = card.deck;
+                    AbstractDeck source = card.deck;
                     card.RemoveFromDeck();
                     InGameUIHandler.Instance.score += 10;
                     if (!this.movingAuto && this.as_routine == null)
                     {
-                        this.as_routine = this.AsRoutine(abstractDeck3);
+                        this.as_routine = this.AsRoutine(source);
                         base.StartCoroutine(this.as_routine);
                     }
                     deckStocking.AddCard(card, true);
@@ -346,13 +346,13 @@ public class Freecell : AbstractRule
                     {
                         return -1;
                     }
-                    bool flag3 = a.GetLastCard().cardColor == card.cardColor;
-                    bool flag4 = b.GetLastCard().cardColor == card.cardColor;
-                    if (flag3 && !flag4)
+                    bool aSameSuit = a.GetLastCard().cardColor == card.cardColor;
+                    bool bSameSuit = b.GetLastCard().cardColor == card.cardColor;
+                    if (aSameSuit && !bSameSuit)
                     {
                         return -1;
                     }
-                    if (flag4 && !flag3)
+                    if (bSameSuit && !aSameSuit)
                     {
                         return 1;
                     }
@@ -365,7 +365,7 @@ public class Freecell : AbstractRule
                     card.draggedFromAs = true;
                     InGameUIHandler.Instance.score -= 15;
                 }
-                AbstractDeck abstractDeck4 = card.deck;
+                AbstractDeck source = card.deck;
                 int j = 0;
                 // Moving onto an empty column leaves one fewer free space, so the run must fit in
                 // free_count - 1. Empty columns that are too small are skipped. If none of the
@@ -382,18 +382,18 @@ public class Freecell : AbstractRule
                 // Copy the run onto the target first, then remove the same number of cards from
                 // the top of the source. The count is taken before removal because removing cards
                 // changes the indexes.
-                for (int i = abstractDeck4.GetIndexOfCard(card); i < abstractDeck4.cards.Count; i++)
+                for (int i = source.GetIndexOfCard(card); i < source.cards.Count; i++)
                 {
-                    list[j].AddCard(abstractDeck4.cards[i], true);
+                    list[j].AddCard(source.cards[i], true);
                 }
-                int num = abstractDeck4.cards.Count - abstractDeck4.GetIndexOfCard(card);
-                for (int k = 0; k < num; k++)
+                int runLength = source.cards.Count - source.GetIndexOfCard(card);
+                for (int k = 0; k < runLength; k++)
                 {
-                    abstractDeck4.RemoveCard(abstractDeck4.GetLastCard());
+                    source.RemoveCard(source.GetLastCard());
                 }
                 if (!this.movingAuto && this.as_routine == null)
                 {
-                    this.as_routine = this.AsRoutine(abstractDeck4);
+                    this.as_routine = this.AsRoutine(source);
                     base.StartCoroutine(this.as_routine);
                 }
                 list[j].RecalculatePos(true);
@@ -410,24 +410,24 @@ public class Freecell : AbstractRule
     /// </summary>
     private int FreeDecks()
     {
-        int num = 0;
+        int emptyCells = 0;
         foreach (DeckStocking deckStocking in this.stockDecks)
         {
             if (deckStocking.cards.Count == 0)
             {
-                num++;
+                emptyCells++;
             }
         }
-        int num2 = 0;
+        int emptyColumns = 0;
         foreach (DeckGame deckGame in this.gameDecks)
         {
             if (deckGame.cards.Count == 0)
             {
-                num2++;
+                emptyColumns++;
             }
         }
         // The +1 counts the card that is moved last, directly onto its target.
-        int result = num + num2 + 1;
+        int result = emptyCells + emptyColumns + 1;
         return result;
     }
 
@@ -447,20 +447,20 @@ public class Freecell : AbstractRule
         // this completely.
         if (card.draggedFromAs)
         {
-            int num = 12;
+            int lowest = 12;
             foreach (DeckAs deckAs in this.asDecks)
             {
                 if (deckAs.cards.Count == 0)
                 {
-                    num = 0;
+                    lowest = 0;
                     return false;
                 }
-                if (deckAs.GetLastCard().cardValue < num)
+                if (deckAs.GetLastCard().cardValue < lowest)
                 {
-                    num = deckAs.GetLastCard().cardValue;
+                    lowest = deckAs.GetLastCard().cardValue;
                 }
             }
-            if (num == card.cardValue - 1)
+            if (lowest == card.cardValue - 1)
             {
                 card.draggedFromAs = false;
             }
@@ -470,23 +470,23 @@ public class Freecell : AbstractRule
             }
         }
 
-        // num2 is the lowest foundation top. Any empty foundation makes it 0, so only aces and
+        // lowestTop is the lowest foundation top. Any empty foundation makes it 0, so only aces and
         // twos can go up while a foundation is still empty.
-        int num2 = 12;
+        int lowestTop = 12;
         foreach (DeckAs deckAs2 in this.asDecks)
         {
             if (deckAs2.cards.Count == 0)
             {
-                num2 = 0;
+                lowestTop = 0;
             }
-            else if (deckAs2.GetLastCard().cardValue < num2)
+            else if (deckAs2.GetLastCard().cardValue < lowestTop)
             {
-                num2 = deckAs2.GetLastCard().cardValue;
+                lowestTop = deckAs2.GetLastCard().cardValue;
             }
         }
         foreach (DeckAs deckAs3 in this.asDecks)
         {
-            if (base.IsValideMove(card, deckAs3) && card.cardValue <= num2 + 1)
+            if (base.IsValideMove(card, deckAs3) && card.cardValue <= lowestTop + 1)
             {
                 card.RemoveFromDeck();
                 InGameUIHandler.Instance.score += 10;
@@ -596,10 +596,10 @@ public class Freecell : AbstractRule
         // Any valid run may go to an empty column, but the run limit there drops by one.
         if (receiver.cards.Count == 0)
         {
-            int num = this.FreeDecks() - 1;
-            if (card.deck.GetType().Equals(typeof(DeckGame)) && !this.gameDecks.Contains((DeckGame)card.deck) && card.deck.cards.Count > num)
+            int limit = this.FreeDecks() - 1;
+            if (card.deck.GetType().Equals(typeof(DeckGame)) && !this.gameDecks.Contains((DeckGame)card.deck) && card.deck.cards.Count > limit)
             {
-                InGameUIHandler.Instance.DisplayText(TextManager.translate["res_cant_move"].Replace("%1s", num.ToString()));
+                InGameUIHandler.Instance.DisplayText(TextManager.translate["res_cant_move"].Replace("%1s", limit.ToString()));
                 return false;
             }
             return true;
@@ -657,13 +657,13 @@ public class Freecell : AbstractRule
         {
             return false;
         }
-        int num = card.deck.cards.Count;
-        num -= card.deck.GetIndexOfCard(card);
+        int runLength = card.deck.cards.Count;
+        runLength -= card.deck.GetIndexOfCard(card);
         if (card.deck.GetLastCard().cardValue != _g.GetFirstCard().cardValue + 1 || card.deck.GetLastCard().cardColor == _g.GetFirstCard().cardColor)
         {
             return false;
         }
-        if (num + _g.cards.Count > this.free_count)
+        if (runLength + _g.cards.Count > this.free_count)
         {
             return false;
         }
@@ -716,19 +716,19 @@ public class Freecell : AbstractRule
                 list.Add(hintScript);
             }
         }
-        List<AbstractDeck> list2 = new List<AbstractDeck>();
+        List<AbstractDeck> targets = new List<AbstractDeck>();
         foreach (DeckGame deckGame2 in this.gameDecks)
         {
             if (this.IsValideMove(_cs, deckGame2))
             {
-                list2.Add(deckGame2);
+                targets.Add(deckGame2);
             }
         }
-        if (list2.Count > 0)
+        if (targets.Count > 0)
         {
             // Uses the same column ranking as MoveAutoCard, so the hint points where a tap would
             // send the card.
-            list2.Sort(delegate (AbstractDeck a, AbstractDeck b)
+            targets.Sort(delegate (AbstractDeck a, AbstractDeck b)
             {
                 if (a.cards.Count == 0)
                 {
@@ -738,13 +738,13 @@ public class Freecell : AbstractRule
                 {
                     return -1;
                 }
-                bool flag = a.GetLastCard().cardColor == _cs.cardColor;
-                bool flag2 = b.GetLastCard().cardColor == _cs.cardColor;
-                if (flag && !flag2)
+                bool aSameSuit = a.GetLastCard().cardColor == _cs.cardColor;
+                bool bSameSuit = b.GetLastCard().cardColor == _cs.cardColor;
+                if (aSameSuit && !bSameSuit)
                 {
                     return -1;
                 }
-                if (flag2 && !flag)
+                if (bSameSuit && !aSameSuit)
                 {
                     return 1;
                 }
@@ -766,18 +766,18 @@ public class Freecell : AbstractRule
             deckGame3.current_y = _d.current_y;
             deckGame3.RecalculatePos(false);
             HintScript hintScript2 = gameObject3.AddComponent<HintScript>();
-            hintScript2.SetMovingHint(_d, list2[0], deckGame3, false);
+            hintScript2.SetMovingHint(_d, targets[0], deckGame3, false);
             list.Add(hintScript2);
         }
         if (testBehind)
         {
             foreach (DeckGame deckGame4 in this.gameDecks)
             {
-                bool flag3 = false;
+                bool found = false;
                 // The ghost run is drawn above the real pile, so its depth starts one past the top
                 // card.
                 int startDepth = _d.cards[_d.cards.Count - 1].depth + 1;
-                List<CardScript> list3 = new List<CardScript>();
+                List<CardScript> ghosts = new List<CardScript>();
                 Vector3 pos = Vector3.zero;
                 for (int j = _d.cards.Count - 1; j >= 0; j--)
                 {
@@ -787,20 +787,20 @@ public class Freecell : AbstractRule
                         GameObject gameObject5 = Object.Instantiate<GameObject>(Globals.Instance.cardPrefab);
                         CardScript component3 = gameObject5.GetComponent<CardScript>();
                         component3.Set(cardScript);
-                        list3.Add(component3);
+                        ghosts.Add(component3);
                         gameObject5.name = component3.cardValue + " of " + component3.cardColor;
                         gameObject5.transform.localScale = Vector3.one;
                         if (this.IsValideMove(cardScript, deckGame4))
                         {
                             pos = cardScript.deck.transform.TransformPoint(cardScript.deck.CalculPosition(cardScript.deck.GetIndexOfCard(cardScript), cardScript.deck.current_y));
-                            flag3 = true;
+                            found = true;
                             break;
                         }
                     }
                 }
                 // A run hint needs at least two cards. A single card is already covered above.
                 // Ghost cards that are not used are destroyed.
-                if (list3.Count > 1 && flag3)
+                if (ghosts.Count > 1 && found)
                 {
                     GameObject gameObject6 = new GameObject();
                     gameObject6.name = "Hint deck";
@@ -809,10 +809,10 @@ public class Freecell : AbstractRule
                     gameObject6.transform.position = pos;
                     DeckGame deckGame5 = gameObject6.AddComponent<DeckGame>();
                     deckGame5.InitCards();
-                    for (int k = list3.Count - 1; k >= 0; k--)
+                    for (int k = ghosts.Count - 1; k >= 0; k--)
                     {
-                        deckGame5.AddCard(list3[k], false);
-                        list3[k].transform.localScale = Vector3.one;
+                        deckGame5.AddCard(ghosts[k], false);
+                        ghosts[k].transform.localScale = Vector3.one;
                     }
                     deckGame5.current_y = _d.current_y;
                     deckGame5.RecalculatePos(false);
@@ -826,7 +826,7 @@ public class Freecell : AbstractRule
                 }
                 else
                 {
-                    foreach (CardScript cardScript2 in list3)
+                    foreach (CardScript cardScript2 in ghosts)
                     {
                         Object.Destroy(cardScript2.gameObject);
                     }
@@ -836,35 +836,35 @@ public class Freecell : AbstractRule
         // Drops useless hints. One case is moving a king whose run is the whole column. Another is
         // a run longer than the free space. The last is a move that would leave a card of the same
         // value as the target's top card uncovered when that card cannot go to a foundation.
-        List<HintScript> list4 = new List<HintScript>();
+        List<HintScript> useless = new List<HintScript>();
         foreach (HintScript hintScript4 in list)
         {
             if (hintScript4.hintDeck.cards[0].cardValue == 12 && hintScript4.startDeck.GetType().Equals(typeof(DeckGame)) && hintScript4.startDeck.cards.Count == hintScript4.hintDeck.cards.Count)
             {
-                list4.Add(hintScript4);
+                useless.Add(hintScript4);
             }
             else
             {
                 this.free_count = this.FreeDecks();
                 if (hintScript4.hintDeck.cards.Count > this.free_count)
                 {
-                    list4.Add(hintScript4);
+                    useless.Add(hintScript4);
                 }
                 else
                 {
                     // Picks the card that would be uncovered under the moved run, clamped to a
                     // valid index. Example: with 5 cards in the pile and a 2-card run, it picks
                     // index 2.
-                    CardScript cardScript3 = hintScript4.startDeck.cards[Mathf.FloorToInt(Mathf.Clamp((float) (hintScript4.startDeck.cards.Count - hintScript4.hintDeck.cards.Count - 1), 0f, (float) (hintScript4.startDeck.cards.Count - 1)))];
-                    bool flag4 = this.IsValideMove(cardScript3, this.asDecks[0]) || this.IsValideMove(cardScript3, this.asDecks[1]) || this.IsValideMove(cardScript3, this.asDecks[2]) || this.IsValideMove(cardScript3, this.asDecks[3]);
-                    if (hintScript4.endDeck.GetLastCard() != null && cardScript3.cardValue == hintScript4.endDeck.GetLastCard().cardValue && cardScript3.showing && !flag4)
+                    CardScript uncovered = hintScript4.startDeck.cards[Mathf.FloorToInt(Mathf.Clamp((float) (hintScript4.startDeck.cards.Count - hintScript4.hintDeck.cards.Count - 1), 0f, (float) (hintScript4.startDeck.cards.Count - 1)))];
+                    bool canGoUp = this.IsValideMove(uncovered, this.asDecks[0]) || this.IsValideMove(uncovered, this.asDecks[1]) || this.IsValideMove(uncovered, this.asDecks[2]) || this.IsValideMove(uncovered, this.asDecks[3]);
+                    if (hintScript4.endDeck.GetLastCard() != null && uncovered.cardValue == hintScript4.endDeck.GetLastCard().cardValue && uncovered.showing && !canGoUp)
                     {
-                        list4.Add(hintScript4);
+                        useless.Add(hintScript4);
                     }
                 }
             }
         }
-        foreach (HintScript item in list4)
+        foreach (HintScript item in useless)
         {
             list.Remove(item);
         }
