@@ -10,10 +10,6 @@ public class Freecell : AbstractRule
     private GameObject cardPref;
     private int free_count;
 
-    public Freecell()
-    {
-    }
-
     public override void GenerateBoard(GameObject deck, GameObject card)
     {
         base.GenerateBoard(deck, card);
@@ -125,7 +121,7 @@ public class Freecell : AbstractRule
             // Fisher-Yates step: index is drawn from 0..k, so a given seed always yields the same
             // deal. Cards are dealt column by column in draw order, (count - k) % 8, so with 52
             // cards the first four columns get 7 and the rest get 6.
-            int index = (int)(rng.Next() % (k + 1));
+            int index = rng.Next() % (k + 1);
             this.stockDecks[0].RemoveCard(list[index]);
             this.gameDecks[(count - k) % 8].AddCard(list[index], false);
             // The swap moves the drawn card to slot k, outside the range still being drawn from,
@@ -427,8 +423,7 @@ public class Freecell : AbstractRule
             }
         }
         // The +1 counts the card that is moved last, directly onto its target.
-        int result = emptyCells + emptyColumns + 1;
-        return result;
+        return emptyCells + emptyColumns + 1;
     }
 
     /// <summary>
@@ -452,7 +447,6 @@ public class Freecell : AbstractRule
             {
                 if (deckAs.cards.Count == 0)
                 {
-                    lowest = 0;
                     return false;
                 }
                 if (deckAs.GetLastCard().cardValue < lowest)
@@ -511,7 +505,6 @@ public class Freecell : AbstractRule
         }
         this.movingAuto = false;
         this.as_routine = null;
-        yield break;
     }
 
     /// <summary>
@@ -529,7 +522,6 @@ public class Freecell : AbstractRule
         }
         this.movingAuto = false;
         this.as_routine = null;
-        yield break;
     }
 
     /// <summary>
@@ -855,7 +847,7 @@ public class Freecell : AbstractRule
                     // Picks the card that would be uncovered under the moved run, clamped to a
                     // valid index. Example: with 5 cards in the pile and a 2-card run, it picks
                     // index 2.
-                    CardScript uncovered = hintScript4.startDeck.cards[Mathf.FloorToInt(Mathf.Clamp((float) (hintScript4.startDeck.cards.Count - hintScript4.hintDeck.cards.Count - 1), 0f, (float) (hintScript4.startDeck.cards.Count - 1)))];
+                    CardScript uncovered = hintScript4.startDeck.cards[Mathf.FloorToInt(Mathf.Clamp(hintScript4.startDeck.cards.Count - hintScript4.hintDeck.cards.Count - 1, 0f, hintScript4.startDeck.cards.Count - 1))];
                     bool canGoUp = this.IsValideMove(uncovered, this.asDecks[0]) || this.IsValideMove(uncovered, this.asDecks[1]) || this.IsValideMove(uncovered, this.asDecks[2]) || this.IsValideMove(uncovered, this.asDecks[3]);
                     if (hintScript4.endDeck.GetLastCard() != null && uncovered.cardValue == hintScript4.endDeck.GetLastCard().cardValue && uncovered.showing && !canGoUp)
                     {
@@ -941,7 +933,6 @@ public class Freecell : AbstractRule
                     }
                 }
                 Vector3 position = deckGame.transform.position;
-                position.x = position.x;
                 position.y -= 0.22f;
                 InGameUIHandler.Instance.CreateColorUI(position, list, CardScript.eColor.Heart, true);
             }
@@ -973,7 +964,6 @@ public class Freecell : AbstractRule
                     }
                 }
                 Vector3 position2 = lastCard.transform.position;
-                position2.x = position2.x;
                 position2.y -= 0.22f;
                 InGameUIHandler.Instance.CreateColorUI(position2, list, lastCard.cardColor, true);
             }
@@ -1065,14 +1055,7 @@ public class Freecell : AbstractRule
             cardScript.cardValue = Globals.Instance.cardStateValue[i.ToString()];
             cardScript.showing = true;
             cardScript.index = i;
-            cardScript.name = string.Concat(new object[]
-            {
-                cardScript.cardValue,
-                " of ",
-                cardScript.cardColor,
-                " ",
-                Globals.Instance.cardStateIndexInDeck[i.ToString()]
-            });
+            cardScript.name = cardScript.cardValue + " of " + cardScript.cardColor + " " + Globals.Instance.cardStateIndexInDeck[i.ToString()];
         }
         foreach (KeyValuePair<int, List<CardScript>> keyValuePair in dictionary)
         {
@@ -1143,14 +1126,7 @@ public class Freecell : AbstractRule
             cardScript.cardValue = Globals.Instance.cardInitialValue[i.ToString()];
             cardScript.showing = true;
             cardScript.index = i;
-            cardScript.name = string.Concat(new object[]
-            {
-                cardScript.cardValue,
-                " of ",
-                cardScript.cardColor,
-                " ",
-                Globals.Instance.cardInitialIndexInDeck[i.ToString()]
-            });
+            cardScript.name = cardScript.cardValue + " of " + cardScript.cardColor + " " + Globals.Instance.cardInitialIndexInDeck[i.ToString()];
         }
         foreach (KeyValuePair<int, List<CardScript>> keyValuePair in dictionary)
         {
