@@ -100,15 +100,15 @@ public class Freecell : AbstractRule
         // foundations below.
         foreach (DeckStocking deckStocking in this.stockDecks)
         {
-            foreach (CardScript cardScript2 in deckStocking.cards)
+            foreach (CardScript cardScript in deckStocking.cards)
             {
-                if (cardScript2.cardValue == 0 && Globals.Instance.currentDiff != Globals.eDifficulty.Hard)
+                if (cardScript.cardValue == 0 && Globals.Instance.currentDiff != Globals.eDifficulty.Hard)
                 {
-                    list.Remove(cardScript2);
+                    list.Remove(cardScript);
                 }
-                else if (Globals.Instance.currentDiff == Globals.eDifficulty.Easy && (cardScript2.cardValue == 1 || cardScript2.cardValue == 2))
+                else if (Globals.Instance.currentDiff == Globals.eDifficulty.Easy && (cardScript.cardValue == 1 || cardScript.cardValue == 2))
                 {
-                    list.Remove(cardScript2);
+                    list.Remove(cardScript);
                 }
             }
         }
@@ -135,17 +135,17 @@ public class Freecell : AbstractRule
         if (Globals.Instance.currentDiff == Globals.eDifficulty.Easy || Globals.Instance.currentDiff == Globals.eDifficulty.Medium)
         {
             list.Clear();
-            foreach (DeckStocking deckStocking2 in this.stockDecks)
+            foreach (DeckStocking deckStocking in this.stockDecks)
             {
-                foreach (CardScript cardScript4 in deckStocking2.cards)
+                foreach (CardScript cardScript in deckStocking.cards)
                 {
-                    if (cardScript4.cardValue == 0)
+                    if (cardScript.cardValue == 0)
                     {
-                        list.Add(cardScript4);
+                        list.Add(cardScript);
                     }
-                    else if (Globals.Instance.currentDiff == Globals.eDifficulty.Easy && (cardScript4.cardValue == 1 || cardScript4.cardValue == 2))
+                    else if (Globals.Instance.currentDiff == Globals.eDifficulty.Easy && (cardScript.cardValue == 1 || cardScript.cardValue == 2))
                     {
-                        list.Add(cardScript4);
+                        list.Add(cardScript);
                     }
                 }
             }
@@ -323,11 +323,11 @@ public class Freecell : AbstractRule
                 InGameUIHandler.Instance.DisplayText(TextManager.translate["res_cant_move"].Replace("%1s", this.free_count.ToString()));
                 return false;
             }
-            foreach (DeckGame deckGame2 in this.gameDecks)
+            foreach (DeckGame deckGame in this.gameDecks)
             {
-                if (base.IsValideMove(card, deckGame2))
+                if (base.IsValideMove(card, deckGame))
                 {
-                    list.Add(deckGame2);
+                    list.Add(deckGame);
                 }
             }
             if (list.Count > 0)
@@ -467,24 +467,24 @@ public class Freecell : AbstractRule
         // lowestTop is the lowest foundation top. Any empty foundation makes it 0, so only aces and
         // twos can go up while a foundation is still empty.
         int lowestTop = 12;
-        foreach (DeckAs deckAs2 in this.asDecks)
+        foreach (DeckAs deckAs in this.asDecks)
         {
-            if (deckAs2.cards.Count == 0)
+            if (deckAs.cards.Count == 0)
             {
                 lowestTop = 0;
             }
-            else if (deckAs2.GetLastCard().cardValue < lowestTop)
+            else if (deckAs.GetLastCard().cardValue < lowestTop)
             {
-                lowestTop = deckAs2.GetLastCard().cardValue;
+                lowestTop = deckAs.GetLastCard().cardValue;
             }
         }
-        foreach (DeckAs deckAs3 in this.asDecks)
+        foreach (DeckAs deckAs in this.asDecks)
         {
-            if (base.IsValideMove(card, deckAs3) && card.cardValue <= lowestTop + 1)
+            if (base.IsValideMove(card, deckAs) && card.cardValue <= lowestTop + 1)
             {
                 card.RemoveFromDeck();
                 InGameUIHandler.Instance.score += 10;
-                deckAs3.AddCard(card, true);
+                deckAs.AddCard(card, true);
                 SoundEventManager.I.Play(AudioCollection.I.sfx_game_toAs, 0);
                 return true;
             }
@@ -963,9 +963,9 @@ public class Freecell : AbstractRule
                         list.Add((j + 1).ToString());
                     }
                 }
-                Vector3 position2 = lastCard.transform.position;
-                position2.y -= 0.22f;
-                InGameUIHandler.Instance.CreateColorUI(position2, list, lastCard.cardColor, true);
+                Vector3 position = lastCard.transform.position;
+                position.y -= 0.22f;
+                InGameUIHandler.Instance.CreateColorUI(position, list, lastCard.cardColor, true);
             }
         }
     }
